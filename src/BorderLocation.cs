@@ -1,0 +1,2 @@
+// the sides of the play area
+public enum BorderLocation {TOP, BOT, LEFT, RIGHT}
