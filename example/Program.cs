@@ -32,6 +32,8 @@ public static class Host
         {
             Console.Write(Run(line));
         }
+        // The engine saves PlayerPrefs when the program quits.
+        PlayerPrefs.Save();
     }
 
     /// <summary>
