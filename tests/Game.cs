@@ -70,15 +70,16 @@ public abstract class Game : IDisposable
     }
 
     /// <summary>
-    /// How far the player goes left in half a second with the joystick held left of its centre.
+    /// Holds the joystick left of its centre for half a second and checks that the player covers
+    /// what that speed gives in the fixed steps of that time.
     /// </summary>
-    protected static float Stride()
+    protected static void AssertSpeed(float speed)
     {
         float start = Player.transform.position.x;
         Host.Run("touch 100 200");
         Host.Frames(29);
         Host.Run("lift");
-        return start - Player.transform.position.x;
+        Assert.InRange(start - Player.transform.position.x, speed * 0.45f, speed * 0.52f);
     }
 
     protected static ulong Points

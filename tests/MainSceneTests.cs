@@ -121,7 +121,7 @@ public class MainSceneTests : Game
         Assert.Single(Items<Medicine>());
         Assert.Equal(before + 4, Items<NonPlayerGameObject>().Length);
         Assert.Equal(0.3f, Player.transform.localScale.x);
-        Assert.InRange(Stride(), 120 * 0.45f, 120 * 0.52f);
+        AssertSpeed(120);
     }
 
     [Fact]
@@ -151,7 +151,7 @@ public class MainSceneTests : Game
         Assert.Equal(score + 100, Points);
         Assert.Empty(Items<NonPlayerGameObject>());
         Assert.Equal(0.4f, Player.transform.localScale.x);
-        Assert.InRange(Stride(), 250 * 0.45f, 250 * 0.52f);
+        AssertSpeed(250);
     }
 
     [Fact]
@@ -163,7 +163,7 @@ public class MainSceneTests : Game
         Serve<Points>(Spawner.points);
         Serve<Fish>(Spawner.fish);
         Assert.Contains("BOOTS, STOMACH, UTI, POINTS\n", Host.Print());
-        Assert.InRange(Stride(), 350 * 0.45f, 350 * 0.52f);
+        AssertSpeed(350);
         Serve<Laxative>(Spawner.laxative);
         Assert.Equal(15UL, Points);
         Serve<AngryPizza>(Spawner.angryPizza);
@@ -181,7 +181,7 @@ public class MainSceneTests : Game
         Serve<Points>(Spawner.points);
         Serve<DietCoke>(Spawner.dietCoke);
         Assert.Equal(15UL, Points);
-        Assert.InRange(Stride(), 350 * 0.45f, 350 * 0.52f);
+        AssertSpeed(350);
     }
 
     [Fact]
