@@ -257,6 +257,13 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSecondsRealtime(2f);
     }
 
+    private void OnDestroy()
+    {
+        // A load cut short by Restart or the leaderboard button never raises ScoreLoaded, so the
+        // handler goes here.
+        LadderBoardHelper.ScoreLoaded -= LadderBoardHelper_ScoreLoaded;
+    }
+
     private void LadderBoardHelper_ScoreLoaded(object sender, System.EventArgs e)
     {
         // The handler unsubscribes itself, so the static event holds no reference once the scene

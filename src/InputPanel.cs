@@ -85,6 +85,12 @@ public class InputPanel : MonoBehaviour {
 		// wait
 		yield return www;
 
+		// a failed send keeps the panel, with the button on again
+		if (!string.IsNullOrEmpty (www.error)) {
+
+			confirmBUtton.interactable = true;
+			yield break;
+		}
 
 		// disable the button
 		confirmBUtton.interactable = false;
@@ -99,6 +105,12 @@ public class InputPanel : MonoBehaviour {
 		Score.Instance.Points = 0;
 	}
 
+
+	// a load cut short by leaving the scene never calls the handler, so unsubscribe here
+	void OnDestroy () {
+
+		LadderBoardHelper.ScoreLoaded -= LadderBoardHelper_ScoreLoaded;
+	}
 
 	// a handler for after we loads all scores
 	void LadderBoardHelper_ScoreLoaded (object sender, EventArgs e)

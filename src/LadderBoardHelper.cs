@@ -35,8 +35,9 @@ public static class LadderBoardHelper
 
         ulong lastScore;
         // This reads index 9 and relies on GetRecords padding to ten entries; placeholder score
-        // text fails TryParse, so an empty slot never counts as beaten.
-        if (ulong.TryParse(records[9].Score, out lastScore) && Score.Instance.Points > lastScore)
+        // text fails TryParse and leaves 0, so any score above 0 takes an empty slot.
+        ulong.TryParse(records[9].Score, out lastScore);
+        if (Score.Instance.Points > lastScore)
         {
             return true;
         }
@@ -98,7 +99,7 @@ public static class LadderBoardHelper
 
     private static string GetDate(string dateTemp)
     {
-        return DateTime.Parse(dateTemp).ToString("dd-MM-yyyy");
+        return DateTime.Parse(dateTemp, System.Globalization.CultureInfo.InvariantCulture).ToString("dd-MM-yyyy");
     }
 
     private static string GetLP(string lpTemp)

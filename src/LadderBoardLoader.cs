@@ -41,6 +41,12 @@ public class LadderBoardLoader : MonoBehaviour
         StartCoroutine(LadderBoardHelper.LoadRecords());
     }
 
+    private void OnDestroy()
+    {
+        // A load cut short by leaving the scene never raises ScoreLoaded, so the handler goes here.
+        LadderBoardHelper.ScoreLoaded -= LadderBoardHelper_ScoreLoaded;
+    }
+
     private void LadderBoardHelper_ScoreLoaded(object sender, System.EventArgs e)
     {
         LadderBoardHelper.ScoreLoaded -= LadderBoardHelper_ScoreLoaded;

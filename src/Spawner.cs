@@ -217,11 +217,11 @@ public class Spawner : MonoBehaviour {
 
 			return ObjectType.PIZZA;
 
-		} else if (spawnWhat >= 861 && spawnWhat < 958) {
+		} else if (spawnWhat >= 860 && spawnWhat < 958) {
 			
 			return ObjectType.DIET_COKE;
 
-		} else if (spawnWhat >= 959 && spawnWhat < 988) {
+		} else if (spawnWhat >= 958 && spawnWhat < 988) {
 			
 			return ObjectType.ANGRY_PIZZA;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,24 @@ public class LeaderboardTests : Game
         string screen = EndRoundWithDietCoke();
         Assert.Contains("label: 1. | p0 | 0 | " + Today + "\n", screen);
         Assert.Contains("buttons: OK, Refresh, Close\npanel: Name panel\nfield: Zed\n", screen);
+    }
+
+    [Fact]
+    public void ADeviceOnAnotherCalendarStillReadsTheServerDates()
+    {
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+        try
+        {
+            FillBoard();
+            string screen = EndRoundWithDietCoke();
+            Assert.Contains("label: 1. | p0 | 0 | " + DateTime.Now.ToString("dd-MM-yyyy") + "\n", screen);
+            Assert.Contains("panel: Name panel\n", screen);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = device;
+        }
     }
 
     [Fact]

@@ -38,7 +38,7 @@ public static class LeaderboardServer
                 if (parts.Length == 5 && parts[3] == "pipe" && int.TryParse(parts[4], out int count))
                 {
                     IEnumerable<string> lines = scores.OrderByDescending(s => s.score).Take(count)
-                        .Select((s, rank) => $"{s.name}|{s.score}|0||{s.date:yyyy-MM-dd HH:mm:ss}|{rank}\n");
+                        .Select((s, rank) => $"{s.name}|{s.score}|0||{s.date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}|{rank}\n");
                     return context.Response.WriteAsync(string.Concat(lines));
                 }
             }

@@ -61,12 +61,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A GET that is finished when the constructor returns; text is the body, or "" when the
-    /// request fails. HttpClient honours the http_proxy setting.
+    /// A GET that is finished when the constructor returns; text is the body, or "" with error set
+    /// when the request fails. HttpClient honours the http_proxy setting.
     /// </summary>
     public class WWW
     {
         public string text { get; private set; }
+
+        public string error { get; private set; }
 
         public WWW(string url)
         {
@@ -77,9 +79,10 @@ namespace UnityEngine
                     text = client.GetStringAsync(url).Result;
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
                 text = "";
+                error = exception.Message;
             }
         }
     }
