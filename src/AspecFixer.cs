@@ -9,7 +9,7 @@ public class AspecFixer : MonoBehaviour {
 	void Start () {
 	
 		// get the aspec ratio
-		float screenRatio = (float)Screen.width / (float)Screen.height;
+		float screenRatio = (float)Screen.width / Screen.height;
 
 		// 16:9
 		float distToTarget = Mathf.Abs (1.78f - screenRatio);
