@@ -125,9 +125,6 @@ public class InputPanel : MonoBehaviour {
 	// clean the string
 	string CleanRefernace(string reference) {
 		//replace and trim
-		string cleanedReference = regex.Replace (reference, string.Empty).Trim();
-
-		// return
-		return cleanedReference;
+		return regex.Replace (reference, string.Empty).Trim();
 	}
 }

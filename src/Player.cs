@@ -217,8 +217,7 @@ public class Player : MonoBehaviour
     private Vector3 PixelsToScale(int pixels)
     {
         // Only x and y change; z stays 0 in the added vector.
-        Vector3 scale = new Vector3(pixels * scalePerPixel, pixels * scalePerPixel);
-        return scale;
+        return new Vector3(pixels * scalePerPixel, pixels * scalePerPixel);
     }
 
     private void Grow(int pixelsToGrow)

@@ -131,11 +131,8 @@ public class Spawner : MonoBehaviour {
 			}
 		}
 
-		// instantiate a new Utieffect
-		UtiEffect utiEffect = new UtiEffect (amount, addToScore);
-
-		// return that as the output
-		return utiEffect;
+		// instantiate a new Utieffect and return that as the output
+		return new UtiEffect (amount, addToScore);
 	}
 
 	// disible all of the object, used when player is restarting
